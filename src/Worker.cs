@@ -155,6 +155,7 @@ public class Worker : PathingBehaviour {
 				//no need to do anything
 				return;
 			}
+			StopWorking();
 			if (FindAndAcquireWorkspace(resourceTarget)) {
 				workTarget = resourceTarget;
 				StartMoving(resourceTarget.transform.position);
