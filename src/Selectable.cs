@@ -59,19 +59,19 @@ public class Selectable : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Raises the event with no null check, so a Selectable with no subscriber throws when it is
-	/// commanded.
+	/// Raises the event only when something subscribes, so a Selectable with no subscriber ignores
+	/// commands.
 	/// </summary>
 	public void OnWorldClickAction(Vector3 worldPos) {
-		worldClickActionHandler(worldPos);
+		if (worldClickActionHandler != null) worldClickActionHandler(worldPos);
 	}
 
 	public void OnObjectClickAction(GameObject obj) {
-		objectClickActionHandler(obj);
+		if (objectClickActionHandler != null) objectClickActionHandler(obj);
 	}
 
 	public void OnBuildActionSelected(BuildAction action) {
-		buildActionHandler(action);
+		if (buildActionHandler != null) buildActionHandler(action);
 	}
 
 }

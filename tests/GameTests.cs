@@ -116,12 +116,14 @@ public class GameTests {
 
 	[Fact]
 	public void A_farm_is_placed_charged_built_by_the_worker_and_farmed() {
-		string[] p = Run(WORKER1, "left", "click 1", "mouse 280 180", "left", "print", "mouse 304 156", "left", "wait 4", "print",
+		string[] p = Run(WORKER1, "left", "click 1", "mouse 280 180", "left", "print", "mouse 304 156", "left", "right", GROUND, "right", "wait 4", "print",
 			"wait 6", "print", "wait 18", "print");
 		Assert.Contains("stock food 0 stone 0 wood 0", p[0]);
 		Assert.Contains("site Build Site (-2.00, -2.00, 0.00)", p[0]);
 		Assert.Contains("panel Build Site", p[1]);
 		Assert.Contains("build status Building 2/5", p[1]);
+		// The selected site has no one to take a right click, on itself or the ground.
+		Assert.DoesNotContain("Error", p[1]);
 		Assert.Contains("building Farm (-2.00, -2.00, 0.00) operational True", p[2]);
 		Assert.DoesNotContain("site ", p[2]);
 		Assert.Contains("panel hidden", p[2]);
