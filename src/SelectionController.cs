@@ -30,7 +30,7 @@ public class SelectionController : MonoBehaviour {
 	public void StartPlacingAction(BuildAction action, GameController.OnBuildSiteCreated callback) {
 		mode = Mode.PLACING_PREFAB;
 		pendingBuildAction = action;
-		objectToPlace = GameObject.Instantiate(action.prefab) as GameObject;
+		objectToPlace = GameObject.Instantiate(action.prefab);
 		objectToPlace.name = action.prefab.name;
 		onBuildSiteCreated = callback;
 	}
@@ -74,7 +74,7 @@ public class SelectionController : MonoBehaviour {
 		    || objectToPlace.transform.position.y < GameController.MAX_BOUNDS.y) return;
 
 		// A zero-length raycast only tests for a collider overlapping the point under the preview.
-		RaycastHit2D hit = Physics2D.Raycast((Vector2) objectToPlace.transform.position, (Vector2) Vector3.up, 0f);
+		RaycastHit2D hit = Physics2D.Raycast(objectToPlace.transform.position, Vector3.up, 0f);
 		if (hit.collider == null) {
 			PlaceBuilding();
 		} else {
@@ -87,11 +87,11 @@ public class SelectionController : MonoBehaviour {
 	/// its Building.
 	/// </summary>
 	void PlaceBuilding() {
-		BuildSite buildSite = GameObject.Instantiate(buildSitePrefab) as BuildSite;
+		BuildSite buildSite = GameObject.Instantiate(buildSitePrefab);
 		buildSite.name = buildSitePrefab.name;
 		buildSite.transform.position = objectToPlace.transform.position;
-		BuildSite realBuildSite = buildSite.GetComponent<BuildSite>() as BuildSite;
-		realBuildSite.pendingBuilding = objectToPlace.GetComponent<Building>() as Building;
+		BuildSite realBuildSite = buildSite.GetComponent<BuildSite>();
+		realBuildSite.pendingBuilding = objectToPlace.GetComponent<Building>();
 
 		objectToPlace.SetActive(false);
 		// Cost is charged only here, on a successful placement, not when placing starts.

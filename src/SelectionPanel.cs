@@ -78,7 +78,7 @@ public class SelectionPanel : MonoBehaviour {
 		int padding = 16;
 		float width = panelButtonPrefab.GetComponent<RectTransform>().rect.width;
 		for (int i = 0; i < currentBuildActions.Count; i++) {
-			GameObject child = Instantiate(panelButtonPrefab, buttonContainer.transform) as GameObject;
+			GameObject child = Instantiate(panelButtonPrefab, buttonContainer.transform);
 			PanelButton uiComp = child.GetComponent<PanelButton>();
 			var buildAction = currentBuildActions[i];
 			uiComp.SetBuildAction(buildAction);

@@ -6,11 +6,11 @@ public static class Utils {
 	/// Both lookups assume exactly one tagged object exists and throw if none is found.
 	/// </summary>
 	public static GameController GetGameController() {
-		return GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>() as GameController;
+		return GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>();
 	}
 
 	public static HeroController GetHero() {
-		return GameObject.FindGameObjectWithTag("Player").GetComponent<HeroController>() as HeroController;
+		return GameObject.FindGameObjectWithTag("Player").GetComponent<HeroController>();
 	}
 
 }

@@ -149,7 +149,7 @@ public class Worker : PathingBehaviour {
 		if (obj.GetComponent<BuildSite>()) {
 			GoToBuildSite(obj.GetComponent<BuildSite>());
 		} else if (obj.GetComponent<WorkTarget>()) {
-			WorkTarget resourceTarget = obj.GetComponent<WorkTarget>() as WorkTarget;
+			WorkTarget resourceTarget = obj.GetComponent<WorkTarget>();
 			// Re-clicking the current target keeps the worker's workspace and progress.
 			if (resourceTarget == workTarget) {
 				//no need to do anything
@@ -177,7 +177,7 @@ public class Worker : PathingBehaviour {
 	void StartDelivering() {
 		// State becomes DELIVERING even when no target is found, so the worker keeps that state
 		// without a path.
-		deliveryTarget = gc.GetNearestDeliveryTarget(heldResources, transform.position) as Building;
+		deliveryTarget = gc.GetNearestDeliveryTarget(heldResources, transform.position);
 		if (deliveryTarget) { 
 			StartMoving(deliveryTarget.transform.position);
 		} else {
@@ -290,10 +290,10 @@ public class Worker : PathingBehaviour {
 
 	void GoToBuildSite(BuildSite buildSite) {
 		StopWorking();
-		workTarget = buildSite.GetComponent<WorkTarget>() as WorkTarget;
+		workTarget = buildSite.GetComponent<WorkTarget>();
 		// A completed site's building becomes the next target, so the worker starts working it
 		// automatically.
-		var pendingBuilding = buildSite.pendingBuilding.GetComponent<WorkTarget>() as WorkTarget;
+		var pendingBuilding = buildSite.pendingBuilding.GetComponent<WorkTarget>();
 		if (pendingBuilding != null) {
 			pendingWorkTarget = pendingBuilding;
 		}
