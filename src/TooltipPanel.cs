@@ -39,11 +39,11 @@ public class TooltipPanel : MonoBehaviour {
             image.color = badColor;
         }
         // Activate me 
-        base.gameObject.SetActive(true);
+        gameObject.SetActive(true);
     }
 
     public void Hide() {
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 
     /// <summary>

@@ -22,7 +22,7 @@ public class Workspace : MonoBehaviour {
 	void Start () {
 		// The small collider on layer 10 makes the spot findable by the worker's layer-masked
 		// overlap search.
-		base.gameObject.AddComponent<BoxCollider2D>();
+		gameObject.AddComponent<BoxCollider2D>();
 		transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 		gameObject.layer = 10; //workspots are a raycast layer
 	}
