@@ -90,8 +90,7 @@ public class SelectionController : MonoBehaviour {
 		BuildSite buildSite = GameObject.Instantiate(buildSitePrefab);
 		buildSite.name = buildSitePrefab.name;
 		buildSite.transform.position = objectToPlace.transform.position;
-		BuildSite realBuildSite = buildSite.GetComponent<BuildSite>();
-		realBuildSite.pendingBuilding = objectToPlace.GetComponent<Building>();
+		buildSite.pendingBuilding = objectToPlace.GetComponent<Building>();
 
 		objectToPlace.SetActive(false);
 		// Cost is charged only here, on a successful placement, not when placing starts.
@@ -99,7 +98,7 @@ public class SelectionController : MonoBehaviour {
 			gc.RemoveResources(pendingBuildAction.cost);
 		}
 		if (onBuildSiteCreated != null) {
-			onBuildSiteCreated(realBuildSite);
+			onBuildSiteCreated(buildSite);
 		}
 		pendingBuildAction = null;
 		objectToPlace = null;
@@ -172,8 +171,7 @@ public class SelectionController : MonoBehaviour {
 	static RaycastHit2D MouseRaycast() {
 		Vector3 mousePos = Input.mousePosition;
 		Ray ray = Camera.main.ScreenPointToRay(mousePos);
-		RaycastHit2D hit = Physics2D.Raycast(ray.origin, ray.direction, Mathf.Infinity);
-		return hit;
+		return Physics2D.Raycast(ray.origin, ray.direction, Mathf.Infinity);
 	}
 
 }

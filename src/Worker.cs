@@ -110,29 +110,25 @@ public class Worker : PathingBehaviour {
 		Collider2D[] cols = Physics2D.OverlapCircleAll(resourcePosition, workspotFindDistance, layermask);
 		List<Workspace> availableWorkspaces = new List<Workspace>();
 		foreach (var col in cols) {
-			var go = col.gameObject;
-			var ws = go.GetComponent<Workspace>();
+			var ws = col.gameObject.GetComponent<Workspace>();
 			if (ws && ws.Available()) {
 				availableWorkspaces.Add(ws);
 			}
 		}
-		{	
-			// Workspaces are tried closest to the resource first; only the closest one is
-			// acquired.
-			Vector3 resourcePos = res.transform.position;
-			//sort workspaces by distance to resource
-			availableWorkspaces.Sort((Workspace w1, Workspace w2) => 
-			                         Vector2.Distance(w1.transform.position, resourcePosition)
-			                         .CompareTo(
-				                     Vector2.Distance(w2.transform.position, resourcePosition))
-			                        );
-			if (availableWorkspaces.Count > 0) {
-				availableWorkspaces[0].Acquire();
-				activeWorkspace = availableWorkspaces[0];
-				return true;
-			} else {
-				return false;
-			}
+		// Workspaces are tried closest to the resource first; only the closest one is
+		// acquired.
+		//sort workspaces by distance to resource
+		availableWorkspaces.Sort((Workspace w1, Workspace w2) => 
+		                         Vector2.Distance(w1.transform.position, resourcePosition)
+		                         .CompareTo(
+			                     Vector2.Distance(w2.transform.position, resourcePosition))
+		                        );
+		if (availableWorkspaces.Count > 0) {
+			availableWorkspaces[0].Acquire();
+			activeWorkspace = availableWorkspaces[0];
+			return true;
+		} else {
+			return false;
 		}
 	}
 
